@@ -344,9 +344,8 @@ public class MapControll : MonoBehaviour
 				}
 			}
 			
-			// Bars are reset to 0 only once at or below -0.1, so small negative values near zero
-			// can persist.
-			if(Zdorove <=-0.1)
+			// A bar below 0 is reset to 0.
+			if(Zdorove <0)
 			{
 				Zdorove = 0;
 			}
@@ -355,11 +354,11 @@ public class MapControll : MonoBehaviour
 				Zdorove = 1;
 			}
 			
-			if(Radost <=-0.1)
+			if(Radost <0)
 			{
 				Radost = 0;
 			}
-			if(Son <=-0.1)
+			if(Son <0)
 			{
 				Son = 0;
 			}

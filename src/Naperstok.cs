@@ -31,7 +31,7 @@ public class Naperstok : MonoBehaviour {
 		Timer2 = 1;
 		Igra = false;
 		// Random.Range with ints excludes the upper bound, so A and B fall in 1..9; A >= 6 hits on
-		// five of nine values.
+		// four of nine values.
 		A = Random.Range(1, 10);
 		B = Random.Range(1, 10);
 	}
