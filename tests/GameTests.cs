@@ -1,3 +1,4 @@
+using Xunit;
 using UnityEngine;
 
 // The tests share the engine's one scene, so they stay in this one class and run one at a time.
