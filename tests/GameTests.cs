@@ -29,6 +29,12 @@ public class GameTests
 			PlayerPrefs.SetFloat(bar, 0.5f);
 			PlayerPrefs.SetFloat(bar + "D", 0.5f);
 		}
+		return Load(scene);
+	}
+
+	// From the menu into the cat's or the dog's scene, with the bars as saved.
+	static MapControll Load(string scene)
+	{
 		Example.Start();
 		Do("click " + scene);
 		return GameObject.FindWithTag("Player").GetComponent<MapControll>();
@@ -61,16 +67,12 @@ public class GameTests
 		PlayerPrefs.SetFloat("Zdorove", 0.9f);
 		PlayerPrefs.SetFloat("EdaD", 0.7f);
 		PlayerPrefs.SetFloat("ZdoroveD", 1f);
-		Example.Start();
-		Do("click CatScene");
-		MapControll cat = GameObject.FindWithTag("Player").GetComponent<MapControll>();
+		MapControll cat = Load("CatScene");
 		Assert.Equal(0.2f, cat.Eda);
 		Assert.Equal(cat.CPForTrash.Take(cat.A).Select(p => p.position), Engine.Active().Where(g => g.name == "Mysor").Select(g => g.transform.position));
 		Assert.Equal(0.9f - 0.1f * cat.A, cat.Zdorove, 0.0001f);
 		Assert.Equal(cat.Zdorove, PlayerPrefs.GetFloat("Zdorove", 0));
-		Example.Start();
-		Do("click DogScene");
-		MapControll dog = GameObject.FindWithTag("Player").GetComponent<MapControll>();
+		MapControll dog = Load("DogScene");
 		Assert.Equal(0.7f, dog.Eda);
 		Assert.Equal(1f - 0.1f * dog.A, dog.Zdorove, 0.0001f);
 		Assert.Equal(dog.Zdorove, PlayerPrefs.GetFloat("ZdoroveD", 0));
