@@ -8,11 +8,11 @@ public class Naperstok : MonoBehaviour {
 	public GameObject ball;
 	private GameObject Kot;
 	private float Timer = 3;
-	private float Timer2 = 1;
+	private float DestroyTimer = 1;
 	public bool Igra;
-	private bool AAA = true;
-	private int A;
-	private int B;
+	private bool WaitingForTap = true;
+	private int WinRoll;
+	private int OtherCupRoll;
 	public bool AZAZA;
 	public bool ASASA;
 	public GameObject Naperstki;
@@ -20,25 +20,25 @@ public class Naperstok : MonoBehaviour {
 	public GameObject BallStakan2;
 	public GameObject S1;
 	public GameObject S2;
-	bool yes;
+	bool ballFound;
 
 	void Start ()
 	{
-		yes = false;
+		ballFound = false;
 		Kot = GameObject.FindWithTag("Player");
 		ball.SetActive(false);
 		Timer = 3;
-		Timer2 = 1;
+		DestroyTimer = 1;
 		Igra = false;
-		// Random.Range with ints excludes the upper bound, so A and B fall in 1..9; A >= 6 hits on
-		// four of nine values.
-		A = Random.Range(1, 10);
-		B = Random.Range(1, 10);
+		// Random.Range with ints excludes the upper bound, so WinRoll and OtherCupRoll fall in 1..9;
+		// WinRoll >= 6 hits on four of nine values.
+		WinRoll = Random.Range(1, 10);
+		OtherCupRoll = Random.Range(1, 10);
 	}
 
 	void Update ()
 	{
-		if(yes)
+		if(ballFound)
 		{
 			Kot.GetComponent<MapControll>().Anim.CrossFade("Happy");
 		}
@@ -55,14 +55,14 @@ public class Naperstok : MonoBehaviour {
 			ASASA=true;
 		}
 
-		// Timer2 only counts down after this cup was tapped, giving one second before the whole
-		// cup set is destroyed.
-		if(!AAA)
+		// DestroyTimer only counts down after this cup was tapped, giving one second before the
+		// whole cup set is destroyed.
+		if(!WaitingForTap)
 		{
-			Timer2 -= Time.deltaTime;
+			DestroyTimer -= Time.deltaTime;
 		}
 
-		if(Timer2 <= 0)
+		if(DestroyTimer <= 0)
 		{
 			// Clearing igraem lets MapControll accept the next care action and resume joy decay.
 			Kot.GetComponent<MapControll>().igraem = false;
@@ -75,10 +75,10 @@ public class Naperstok : MonoBehaviour {
 		if(NGameMenu.Instance.State == NGameMenu.States.Game && Igra)
 		{
 			SoundPlayer.Instance.Play("tap to animal3", 1);
-			AAA = false;
+			WaitingForTap = false;
 			// Joy is raised on every valid tap, win or lose; MapControll clamps it back to 1.
 			Kot.GetComponent<MapControll>().Radost += 0.1f;
-			if(A >=6)
+			if(WinRoll >=6)
 				{
 				ball.SetActive(true);
 				S1.GetComponent<Naperstok>().ASASA = true;
@@ -87,10 +87,10 @@ public class Naperstok : MonoBehaviour {
 				S2.GetComponent<Naperstok>().Igra = false;
 				Destroy(BallStakan1);
 				Destroy(BallStakan2);	
-				yes = true;
+				ballFound = true;
 				Igra = false;
 				}
-			else if(B <=4 && !AZAZA)
+			else if(OtherCupRoll <=4 && !AZAZA)
 			{
 				S1.GetComponent<Naperstok>().ASASA = true;
 				S1.GetComponent<Naperstok>().Igra = false;
