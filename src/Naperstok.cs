@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Naperstok : MonoBehaviour {
 	public GameObject ball;
-	private GameObject Kot;
+	private GameObject Pet;
 	private float Timer = 3;
 	private float DestroyTimer = 1;
 	public bool Igra;
@@ -25,7 +25,7 @@ public class Naperstok : MonoBehaviour {
 	void Start ()
 	{
 		ballFound = false;
-		Kot = GameObject.FindWithTag("Player");
+		Pet = GameObject.FindWithTag("Player");
 		ball.SetActive(false);
 		Timer = 3;
 		DestroyTimer = 1;
@@ -40,11 +40,11 @@ public class Naperstok : MonoBehaviour {
 	{
 		if(ballFound)
 		{
-			Kot.GetComponent<MapControll>().Anim.CrossFade("Happy");
+			Pet.GetComponent<MapControll>().Anim.CrossFade("Happy");
 		}
 		else
 		{
-			Kot.GetComponent<MapControll>().Anim.Play("Idie");
+			Pet.GetComponent<MapControll>().Anim.Play("Idie");
 		}
 		Timer -=Time.deltaTime;
 		// ASASA latches the cup as opened once, so siblings that set it true stay unclickable
@@ -65,7 +65,7 @@ public class Naperstok : MonoBehaviour {
 		if(DestroyTimer <= 0)
 		{
 			// Clearing igraem lets MapControll accept the next care action and resume joy decay.
-			Kot.GetComponent<MapControll>().igraem = false;
+			Pet.GetComponent<MapControll>().igraem = false;
 			Destroy(Naperstki);
 		}
 	}
@@ -77,7 +77,7 @@ public class Naperstok : MonoBehaviour {
 			SoundPlayer.Instance.Play("tap to animal3", 1);
 			WaitingForTap = false;
 			// Joy is raised on every valid tap, win or lose; MapControll clamps it back to 1.
-			Kot.GetComponent<MapControll>().Radost += 0.1f;
+			Pet.GetComponent<MapControll>().Radost += 0.1f;
 			if(WinRoll >=6)
 				{
 				ball.SetActive(true);
